@@ -1,0 +1,35 @@
+using UnityEngine;
+using System.Collections;
+
+[RequireComponent(typeof(ParticleSystem))]
+public class CFX_AutoDestructShuriken : MonoBehaviour
+{
+	public bool OnlyDeactivate;
+	
+	void OnEnable()
+	{
+		StartCoroutine("CheckIfAlive");
+	}
+
+	IEnumerator CheckIfAlive()
+	{
+		ParticleSystem ps = GetComponent<ParticleSystem>();
+
+		while (ps != null)
+		{
+			yield return new WaitForSeconds(0.5f);
+			// Passing true includes child particle systems, so nested emitters keep the object
+			// alive.
+			if (!ps.IsAlive(true))
+			{
+				if(OnlyDeactivate)
+				{
+					gameObject.SetActive(false);
+				}
+				else
+					GameObject.Destroy(gameObject);
+				break;
+			}
+		}
+	}
+}
