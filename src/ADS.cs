@@ -19,6 +19,7 @@ public class ADS : MonoBehaviour
 	public bool isAdColony;
 	public bool isUnityAds;
 	bool videoToggle = true;
+	public string adsUrl = "http://203.0.113.10:8086/api/ads/com.example.animequizz";
 	
 	
 	
@@ -31,7 +32,7 @@ public class ADS : MonoBehaviour
 		// back to prevInit with an empty string, which uses saved or built-in settings.
 		try{
 			StartCoroutine(
-			WorldConnect.Instance.req("http://203.0.113.10:8086/api/ads/com.example.animequizz",null,
+			WorldConnect.Instance.req(adsUrl,null,
 			                          delegate(WWW www){
 				if(www.error != null){ prevInit(string.Empty); return;}
 				prevInit(www.text);

@@ -49,7 +49,7 @@ public class GameVersionControl : MonoBehaviour {
     }
 
     private bool isRun = false;
-    private string url = "http://203.0.113.10:8089";
+    public string url = "http://203.0.113.10:8089";
 
     private void downloadAndController()
     {

@@ -23,7 +23,8 @@ public class WorldConnect : MonoBehaviour
 	public SpriteRenderer flagObj;
 
 	private string scoreSecretKey 	= "YOUR_SCORE_SECRET_KEY";
-	private string url = "http://203.0.113.10:8088";
+	public string url = "http://203.0.113.10:8088";
+	public string countryUrl = "http://countryapi.example/api/country";
 
 	private bool isRunresetday;
 
@@ -70,7 +71,7 @@ public class WorldConnect : MonoBehaviour
 		worldMonthDict.Clear();
 		worldAllDict.Clear();
 		countryDict.Clear();
-		StartCoroutine(req ("http://countryapi.example/api/country",null,(WWW www) => {
+		StartCoroutine(req (countryUrl,null,(WWW www) => {
 			if(www.error != null)
 				return;
 			string locStr = www.text.Substring(1,2);
