@@ -155,6 +155,7 @@ public class EndGameMenu : MenuTop {
         base.open();
 
         StartCoroutine(textInc(scoreTextMeshPro,0,Game.Instance.score));
+        gainMoneyTextMeshPro.text = "0";
 
 		if(Game.Instance.rewardMoney > 0)
         {

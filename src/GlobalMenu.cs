@@ -95,11 +95,11 @@ public class GlobalMenu : MonoBehaviour {
 			tagName=downGO.tag;
 			downGO.transform.DOKill (false);
 			// The callbacks read the field downGO when they run, not the object pressed here, so a
-			// later press or buttonReset changes which object gets restored.
+			// later press changes which object gets restored, and after buttonReset none is.
 			downGO.transform.DOPunchScale (buttonFirstScaleAll [downGO.name] * 0.1f, 0.4f, 10, 1.0f).OnComplete (() => {
-				downAnimComplete(downGO.name);
+				if (downGO != null) downAnimComplete(downGO.name);
 			}).OnKill (() => {
-				downAnimKill (downGO.name);
+				if (downGO != null) downAnimKill (downGO.name);
 			});
 		}
 	}
@@ -130,7 +130,7 @@ public class GlobalMenu : MonoBehaviour {
 				// upAnim stays true from the start of this tween until it completes or is killed,
 				// blocking a second release bounce meanwhile.
 				downGO.transform.DOPunchScale (buttonFirstScaleAll [downGO.name] * 0.1f, 0.6f, 10, 1.0f).OnStart (upAnimStart).OnComplete (() => {
-					upAnimComplete(downGO.name);
+					if (downGO != null) upAnimComplete(downGO.name);
 				}).OnKill (upAnimKill);
 			}
 		}

@@ -1,5 +1,5 @@
 // Stand-in for the in-app billing plugin (UnionAssets.FLE, UM_*): products from Resources/InAppProducts.txt; Connect succeeds; purchases answer unpaid.
-// Test switch: only a test sets UM_InAppPurchaseManager.testPurchasesSucceed = true, making Purchase succeed (and IsProductPurchased true for it); nothing else in the program may.
+// Test switch: only a test sets UM_InAppPurchaseManager.testPurchasesSucceed = true, making Purchase succeed (and IsProductPurchased true for it while the switch is on); nothing else in the program may.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,7 +49,7 @@ namespace UnionAssets.FLE
 			if (OnServiceConnected != null) OnServiceConnected(new UM_BillingConnectionResult { isSuccess = true });
 		}
 
-		public bool IsProductPurchased(string id) { return purchased.Contains(id); }
+		public bool IsProductPurchased(string id) { return testPurchasesSucceed && purchased.Contains(id); }
 
 		public void Purchase(string id)
 		{
