@@ -267,13 +267,11 @@ namespace UnityEngine
 		public static float deltaTime => Engine.step;
 		public static float fixedDeltaTime => Engine.step;
 		public static float time => (float)Engine.now;
-		public static int frameCount => Engine.frame;
 	}
 
 	public static class Debug
 	{
 		public static void Log(object m) => Engine.Print(m?.ToString() ?? "Null", false);
-		public static void LogWarning(object m) => Log(m);
 		public static void LogError(object m) => Engine.Print(m?.ToString() ?? "Null", true);
 		public static void LogException(Exception e)
 		{
@@ -285,9 +283,5 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public static class SceneManager
-	{
-		public static void LoadScene(int i) => Application.LoadLevel(i);
-		public static void LoadScene(string n) => Application.LoadLevel(n);
-	}
+	public static class SceneManager { }
 }

@@ -19,9 +19,7 @@ namespace UnityEngine
 		public static string loadedLevelName { get; internal set; } = "";
 		public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
 		public static void LoadLevel(int i) => Engine.LoadLevel(i);
-		public static void LoadLevel(string n) => Engine.LoadLevel(Engine.SceneIndex(n));
 		public static AsyncOperation LoadLevelAsync(string n) => Engine.LoadAsync(Engine.SceneIndex(n));
-		public static AsyncOperation LoadLevelAsync(int i) => Engine.LoadAsync(i);
 	}
 
 	public static class Screen
@@ -69,7 +67,6 @@ namespace UnityEngine
 		public static float GetFloat(string k, float def = 0) => D.TryGetValue(k, out var v) ? v is float f ? f : v is int i ? i : def : def;
 		public static string GetString(string k, string def = "") => D.TryGetValue(k, out var v) && v is string s ? s : def;
 		public static bool HasKey(string k) => D.ContainsKey(k);
-		public static void DeleteKey(string k) { if (D.Remove(k)) Save(); }
 		public static void DeleteAll() { D.Clear(); Save(); }
 	}
 
@@ -122,13 +119,7 @@ namespace UnityEngine
 	public class Collider2D : Behaviour { }
 	public class BoxCollider2D : Collider2D { }
 	public class TextMesh : Component { public string text = ""; public Color color = Color.white; }
-	public class Animator : Behaviour
-	{
-		public string lastTrigger;
-		public Dictionary<string, bool> bools = new Dictionary<string, bool>();
-		public void SetTrigger(string n) => lastTrigger = n;
-		public void SetBool(string n, bool v) => bools[n] = v;
-	}
+	public class Animator : Behaviour { }
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip, lastClip;

@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		readonly StringBuilder sb = new StringBuilder();
 		public void AddField(string name, string value) => sb.Append(sb.Length > 0 ? "&" : "").Append(Uri.EscapeDataString(name)).Append('=').Append(Uri.EscapeDataString(value ?? ""));
-		public void AddField(string name, int value) => AddField(name, value.ToString());
 		public byte[] data => Encoding.UTF8.GetBytes(sb.ToString());
 	}
 

@@ -226,7 +226,6 @@ namespace UnityEngine
 	{
 		[SerializeField] internal bool en = true;
 		internal override bool Enabled => en;
-		public bool isActiveAndEnabled => en && go.activeInHierarchy;
 		public bool enabled
 		{
 			get => en;

@@ -38,7 +38,6 @@ namespace SimpleJSON
 		}
 
 		public int AsInt { get { return (int)AsDouble; } }
-		public float AsFloat { get { return (float)AsDouble; } }
 		double AsDouble { get { double d; return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? d : 0; } }
 		public bool AsBool { get { bool b; return bool.TryParse(Value, out b) ? b : !missing && e.ValueKind != JsonValueKind.Null && Value != ""; } }
 		// A missing key or index reads as an empty array, a present non-array as null (as SimpleJSON does).
