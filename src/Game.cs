@@ -493,8 +493,6 @@ public class Game : MonoBehaviour
     public void closeGame()
     {
         GameMenu.Instance.isAnswer = false;
-        videoHint = string.Empty;
-        runId++;
 
         StopAllCoroutines();
     }

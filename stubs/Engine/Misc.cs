@@ -101,10 +101,8 @@ namespace UnityEngine
 	}
 	public class Sprite : Object
 	{
-		public Texture2D texture;
 		public Rect rect;
-		public Vector2 pivot;
-		public static Sprite Create(Texture2D t, Rect r, Vector2 pivot, float pixelsPerUnit = 100) => new Sprite { texture = t, rect = r, pivot = pivot, name = t?.name ?? "" };
+		public static Sprite Create(Texture2D t, Rect r, Vector2 pivot) => new Sprite { rect = r, name = t?.name ?? "" };
 	}
 
 	public class Camera : Behaviour

@@ -22,7 +22,6 @@ namespace UnityEngine
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
 		public static void Destroy(Object o, float t = 0) => Engine.Doom(o, t);
-		public static T FindObjectOfType<T>() where T : Object { var a = FindObjectsOfType<T>(); return a.Length > 0 ? a[0] : null; }
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			var l = new List<T>();
@@ -42,7 +41,7 @@ namespace UnityEngine
 			var map = new Dictionary<Object, Object>();
 			foreach (var g in src.Tree())
 			{
-				var n = new GameObject(g == src ? g.name + "(Clone)" : g.name) { tag = g.tag, layer = g.layer, activeSelf = g.activeSelf };
+				var n = new GameObject(g == src ? g.name + "(Clone)" : g.name) { tag = g.tag, activeSelf = g.activeSelf };
 				Transform s = g.transform, t = n.transform;
 				t.localPosition = s.localPosition; t.localRotation = s.localRotation; t.localScale = s.localScale;
 				if (g != src) { t.p = (Transform)map[s.p]; t.p.kids.Add(t); }
@@ -100,7 +99,6 @@ namespace UnityEngine
 		internal List<Component> comps = new List<Component>();
 		internal bool prefab;
 		public string tag = "Untagged";
-		public int layer;
 		public bool activeSelf { get; internal set; } = true;
 		public Transform transform { get; }
 		public GameObject() : this("New Game Object") { }
@@ -142,7 +140,6 @@ namespace UnityEngine
 		}
 		public T GetComponent<T>() { foreach (var c in comps) if (c is T t) return t; return default; }
 		public Component GetComponent(Type t) { foreach (var c in comps) if (t.IsInstanceOfType(c)) return c; return null; }
-		public T GetComponentInChildren<T>(bool inactive = false) { var a = GetComponentsInChildren<T>(inactive); return a.Length > 0 ? a[0] : default; }
 		public T[] GetComponentsInChildren<T>(bool inactive = false)
 		{
 			var l = new List<T>();
@@ -174,12 +171,11 @@ namespace UnityEngine
 		public override string name { get => go.name; set => go.name = value; }
 		public string tag { get => go.tag; set => go.tag = value; }
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public T GetComponentInChildren<T>(bool inactive = false) => go.GetComponentInChildren<T>(inactive);
 		public T[] GetComponentsInChildren<T>(bool inactive = false) => go.GetComponentsInChildren<T>(inactive);
 		public void SendMessage(string m, SendMessageOptions o = SendMessageOptions.RequireReceiver) => go.SendMessage(m, o);
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		public Vector3 localPosition;
 		public Vector3 localScale = Vector3.one;
@@ -190,12 +186,10 @@ namespace UnityEngine
 		public Vector3 position { get => p is null ? localPosition : p.position + localPosition; set => localPosition = p is null ? value : value - p.position; }
 		public Quaternion rotation { get => localRotation; set => localRotation = value; }
 		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-		public Vector3 eulerAngles { get => localEulerAngles; set => localEulerAngles = value; }
 		public Transform parent { get => p; set => SetParent(value, true); }
-		public Transform root => p is null ? this : p.root;
+		internal Transform root => p is null ? this : p.root;
 		public int childCount => kids.Count;
 		public Transform GetChild(int i) => kids[i];
-		public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
 		public void SetParent(Transform t) => SetParent(t, true);
 		public void SetParent(Transform t, bool worldStays)
 		{
@@ -206,12 +200,6 @@ namespace UnityEngine
 			t?.kids.Add(this);
 			if (worldStays) position = w;
 			Engine.Changed(go, was);
-		}
-		public Transform Find(string path)
-		{
-			var t = this;
-			foreach (var n in path.Split('/')) { t = t.kids.Find(k => k.name == n); if (t is null) return null; }
-			return t;
 		}
 		public void Rotate(Vector3 e, Space s = Space.Self) { var q = Quaternion.Euler(e); localRotation = s == Space.Self ? localRotation * q : q * localRotation; }
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
@@ -255,7 +243,5 @@ namespace UnityEngine
 			if (Engine.M(GetType(), n, false) == null) { Debug.LogError("Trying to Invoke method: " + GetType().Name + "." + n + " couldn't be called."); return; }
 			Engine.invokes.Add(new Engine.Inv { o = this, m = n, at = Engine.now + Math.Max(0, t), f = Engine.frame });
 		}
-		public void CancelInvoke() => Engine.invokes.ForEach(v => { if (v.o == this) v.dead = true; });
-		public void CancelInvoke(string n) => Engine.invokes.ForEach(v => { if (v.o == this && v.m == n) v.dead = true; });
 	}
 }

@@ -112,7 +112,6 @@ namespace DG.Tweening
 
 	public static class TweenExtensions
 	{
-		public static void Kill(this Tween t, bool complete = false) => t.Kill(complete);
 		public static CustomYieldInstruction WaitForCompletion(this Tween t) => new TweenWait(t);
 	}
 
@@ -126,7 +125,6 @@ namespace DG.Tweening
 		public static Tweener DOLocalMoveY(this Transform t, float v, float d, bool snapping = false) => F(t, d, () => t.localPosition.y, y => t.localPosition.y = y, v);
 		public static Tweener DOLocalMoveZ(this Transform t, float v, float d, bool snapping = false) => F(t, d, () => t.localPosition.z, z => t.localPosition.z = z, v);
 		public static Tweener DOScale(this Transform t, Vector3 v, float d) => V(t, d, () => t.localScale, s => t.localScale = s, v);
-		public static Tweener DOScale(this Transform t, float v, float d) => t.DOScale(Vector3.one * v, d);
 		public static Tweener DOLocalRotate(this Transform t, Vector3 e, float d)
 		{
 			Quaternion a = default, b = Quaternion.Euler(e);
@@ -139,10 +137,9 @@ namespace DG.Tweening
 			Vector3 a = default;
 			return DOTween.Add(t, d, () => a = get(), x => set(a + punch * (Mathf.Sin(x * Mathf.PI * Math.Max(1, vib)) * (1 - x))), true);
 		}
-		public static Tweener DOShakePosition(this Transform t, float d, float strength = 1, int vibrato = 10, float randomness = 90, bool snapping = false, bool fadeOut = true) => t.DOShakePosition(d, new Vector3(strength, strength, 0), vibrato, randomness, snapping, fadeOut);
-		public static Tweener DOShakePosition(this Transform t, float d, Vector3 s, int vibrato = 10, float randomness = 90, bool snapping = false, bool fadeOut = true)
+		public static Tweener DOShakePosition(this Transform t, float d, float strength = 1, int vibrato = 10, float randomness = 90, bool snapping = false, bool fadeOut = true)
 		{
-			Vector3 a = default;
+			Vector3 a = default, s = new Vector3(strength, strength, 0);
 			return DOTween.Add(t, d, () => a = t.localPosition, x =>
 			{
 				float k = 1 - x, w = x * Math.Max(1, vibrato) * 6.2832f;
