@@ -18,11 +18,12 @@ public class CharMenuAnimation : MonoBehaviour {
 	int index;
 
 	/// <summary>
-	/// Hides the objects of the previous index before showing the new one, so only one character
-	/// set stays active.
+	/// Stops the previous pop-up loop and hides the objects of the previous index before showing
+	/// the new one, so only one character set stays active.
 	/// </summary>
 	public void start(int indexLoc)
 	{
+		StopAllCoroutines();
 		charState(false);
 		index = indexLoc;
 		charState(true);

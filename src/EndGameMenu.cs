@@ -148,9 +148,8 @@ public class EndGameMenu : MenuTop {
         }
 
 		// The video offer uses the same cadence as the interstitial. It appears when
-		// insterstitialCount is 2, 5, 8 and so on.
-		if(ADS.Instance.stateVideoBtn() && (insterstitialCount + 1) % 3 == 0)
-			videoMoneyGO.SetActive(true);
+		// insterstitialCount is 2, 5, 8 and so on, and is hidden at the other openings.
+		videoMoneyGO.SetActive(ADS.Instance.stateVideoBtn() && (insterstitialCount + 1) % 3 == 0);
 
         base.open();
 

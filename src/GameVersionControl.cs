@@ -45,6 +45,7 @@ public class GameVersionControl : MonoBehaviour {
         catch
         {
             Debug.Log("hata");
+            PlayerPrefs.SetString("questionCrc", string.Empty);
         }
     }
 

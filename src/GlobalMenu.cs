@@ -94,12 +94,13 @@ public class GlobalMenu : MonoBehaviour {
 			downGO= e.Selection.gameObject;
 			tagName=downGO.tag;
 			downGO.transform.DOKill (false);
-			// The callbacks read the field downGO when they run, not the object pressed here, so a
-			// later press changes which object gets restored, and after buttonReset none is.
+			// The callbacks restore only while the object pressed here is still the held button; after
+			// a later press or buttonReset they do nothing.
+			GameObject pressedGO = downGO;
 			downGO.transform.DOPunchScale (buttonFirstScaleAll [downGO.name] * 0.1f, 0.4f, 10, 1.0f).OnComplete (() => {
-				if (downGO != null) downAnimComplete(downGO.name);
+				if (downGO == pressedGO) downAnimComplete(pressedGO.name);
 			}).OnKill (() => {
-				if (downGO != null) downAnimKill (downGO.name);
+				if (downGO == pressedGO) downAnimKill (pressedGO.name);
 			});
 		}
 	}
@@ -113,8 +114,8 @@ public class GlobalMenu : MonoBehaviour {
 	}
 	//初期の大きさにしている
 	void buttonScaleReset(string downName){
-		// Checks downGO's name but reads the scale under downName; the two differ if downGO
-		// changed before the callback ran.
+		// Checks downGO's name but reads the scale under downName; every caller passes the name of
+		// downGO as it stands, so the two agree.
 		if (buttonFirstScaleAll.ContainsKey (downGO.name)){
 			downGO.transform.localScale = buttonFirstScaleAll [downName];
 		}
@@ -128,9 +129,11 @@ public class GlobalMenu : MonoBehaviour {
 			buttonScaleReset (downGO.name); //tap時の縮尺に戻す
 			if (buttonFirstScaleAll.ContainsKey (downGO.name)){
 				// upAnim stays true from the start of this tween until it completes or is killed,
-				// blocking a second release bounce meanwhile.
+				// blocking a second release bounce meanwhile. Its end resets only the button it bounced,
+				// not one pressed since.
+				GameObject upGO = downGO;
 				downGO.transform.DOPunchScale (buttonFirstScaleAll [downGO.name] * 0.1f, 0.6f, 10, 1.0f).OnStart (upAnimStart).OnComplete (() => {
-					if (downGO != null) upAnimComplete(downGO.name);
+					if (downGO == upGO) upAnimComplete(upGO.name);
 				}).OnKill (upAnimKill);
 			}
 		}

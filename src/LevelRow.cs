@@ -42,7 +42,7 @@ public class LevelRow : MonoBehaviour {
         else
             transform.localPosition = new Vector3(-10f,0,0);
 
-        transform.DOMove(firstPos,0.4f);
+        transform.DOLocalMove(firstPos,0.4f);
 
         // The level is playable if a key with this row's name is saved, or if the isActive flag
         // was passed in.

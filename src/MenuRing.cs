@@ -121,6 +121,7 @@ public class MenuRing : MonoBehaviour {
 	//tap状態
 	void OnFingerDown(FingerDownEvent e){
 		startAngle=angleMenuRing;
+		isFingerUp=false;
 	}
 	//tap終了状態
 	void OnFingerUp(FingerUpEvent e){

@@ -65,12 +65,6 @@ public class WorldConnect : MonoBehaviour
 	public void start()
 	{
 		loadWorld();
-		//*****フェースブックユーザーのリスト
-		worldDayDict.Clear();
-		worldWeekDict.Clear();
-		worldMonthDict.Clear();
-		worldAllDict.Clear();
-		countryDict.Clear();
 		StartCoroutine(req (countryUrl,null,(WWW www) => {
 			if(www.error != null)
 				return;
@@ -90,6 +84,12 @@ public class WorldConnect : MonoBehaviour
 			if(www.error != null)
 				return;
 
+			//*****フェースブックユーザーのリスト
+			worldDayDict.Clear();
+			worldWeekDict.Clear();
+			worldMonthDict.Clear();
+			worldAllDict.Clear();
+			countryDict.Clear();
 			writeCountryWorld(www.text);
 			FacebookConnect.Instance.listSave("countryWorldList.json" , www.text);
 		}));

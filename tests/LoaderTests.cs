@@ -34,6 +34,10 @@ public class LoaderTests
 		Assert.Contains("timely", Engine.log);
 		Assert.DoesNotContain("data saved", Engine.log);
 		Assert.Equal(0, Engine.errors);
+		File.WriteAllText(data + "data", "not the questions");
+		Boot(dir: dir);
+		Assert.Contains("data saved", Engine.log);
+		Assert.Equal(0, Engine.errors);
 		Boot(false, dir);
 		Assert.Contains("game_question: The Sun is a star.", Run("tap main_easy_btn", "tap level-1-easy", "wait 1", "look"));
 		Assert.Equal(0, Engine.errors);

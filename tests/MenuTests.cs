@@ -20,6 +20,16 @@ public class MenuTests
 		Assert.Equal("main_medium_btn", Front());
 		Assert.Equal(60, MainMenu.Instance.menuRingScript.transform.rotation.eulerAngles.z, 0);
 		Assert.Equal("main_medium_btn", MainMenu.Instance.SandUIScript.transform.parent.name);
+		Run("swipe left", "wait 0.5");
+		Assert.Equal("main_hard_btn", Front());
+		// a character chosen again runs one pop-up loop, which first moves it 5.3 s or more after the choice
+		CharMenuAnimation ch = MainMenu.Instance.charMenuAnimationScript;
+		ch.start(0);
+		Run("wait 3");
+		ch.start(0);
+		ch.luffyGO.transform.localPosition = new Vector3(0, 0.5f, 0);
+		Run("wait 5.2");
+		Assert.Equal(0.5f, ch.luffyGO.transform.localPosition.y);
 		foreach (string p in new[] { "easy level-1-easy level", "medium level-1-medium level", "hard level-1-hard level", "shop ShopMenu shop",
 			"leaderboard LeaderboardMenu leaderboard", "settings SettingsMenu settings", "profile ProfileMenu profile" })
 		{
@@ -44,6 +54,7 @@ public class MenuTests
 		PlayerPrefs.SetInt("level-20-easy", 3);
 		PlayerPrefs.SetInt("level-21-easy", 2);
 		string l = Run("tap main_easy_btn", "wait 1", "look");
+		Assert.Equal(new Vector3(-1.5f, 2.6f, -1), GameObject.Find("level-21-easy").transform.localPosition);
 		Assert.Contains("level_page: 2/3\n  number: 21\n  number: 22\n  tap: level_arrowLeft level_arrowRight level_back_btn level-21-easy level-22-easy\n", l);
 		Assert.Equal(2, Stars("level-21-easy"));
 		Assert.Equal(0, Stars("level-22-easy"));
@@ -124,6 +135,17 @@ public class MenuTests
 		Assert.Equal("buttonDown", AudioController.Instance.audioSource.lastClip.name);
 		Run("wait 0.7");
 		Assert.Equal(1, b.localScale.x, 3);
+		// a button held while the last one's release bounce ends still bounces when let go
+		GameObject m = GameObject.Find("settings_music_btn");
+		FingerGestures.Tap(b.name);
+		Run("wait 0.2");
+		Engine.Send("OnFingerDown", new FingerDownEvent { Selection = m, Finger = new Finger() });
+		Run("wait 0.5");
+		Engine.Send("OnFingerUp", new FingerUpEvent { Selection = m, Finger = new Finger() });
+		Run("wait 0.1");
+		Assert.NotEqual(1, m.transform.localScale.x, 2);
+		Run("wait 0.6");
+		Assert.Equal(1, m.transform.localScale.x, 3);
 		Run("tap settings_back_btn", "swipe left", "wait 0.5", "tap main_easy_btn");
 		Assert.Equal(1.2f, MainMenu.Instance.menuRingScript.buttonArr[0].transform.localScale.x, 3);
 		Assert.Equal(0, Engine.errors);

@@ -69,6 +69,9 @@ public class OnlineTests
 		int rank = PlayerPrefs.GetInt("meWorldDayRank");
 		Assert.Contains("row_name_" + rank + ": <b>" + (rank + 1) + ". 9009 </b>\n  row_score_" + rank + ": " + day + "\n", l);
 		Assert.Equal(0, Engine.errors);
+		Boot(false, dir);
+		Assert.Contains("row_name_0: <b>1. 9009 </b>\n  row_score_0: 987654", Run("tap main_leaderboard_btn", "look"));
+		Assert.Equal(0, Engine.errors);
 	}
 
 	[Fact]

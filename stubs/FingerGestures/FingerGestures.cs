@@ -46,6 +46,7 @@ public static class FingerGestures
 	public static void Swipe(SwipeDirection dir)
 	{
 		var p = new Vector2(384, 300);
+		Engine.Send("OnFingerDown", new FingerDownEvent { Finger = At(384, 300) });
 		Engine.Send("OnSwipe", new SwipeGesture { Direction = dir, Position = p });
 		Engine.Send("OnFingerUp", new FingerUpEvent { Finger = At(384, 300) });
 	}
