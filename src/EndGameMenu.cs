@@ -128,8 +128,8 @@ public class EndGameMenu : MenuTop {
             // staggered by 0.5 s: star 0 moves at 0.25 s, star 1 at 0.75 s, star 2 at 1.25 s.
             for(int a = 0;a < PlayerPrefs.GetInt(keepLevelId);a++)
             {
-                starSpriteRenderer[a].transform.DOScale(Vector3.one * 0.5f,0.25f).SetDelay((float)(a + 0.5f) * 0.5f).SetEase(Ease.InExpo);
-                starSpriteRenderer[a].transform.DOLocalMove(endVector3Arr[a],0.25f).SetDelay((float)(a + 0.5f) * 0.5f).SetEase(Ease.InExpo).OnComplete(completeMove);
+                starSpriteRenderer[a].transform.DOScale(Vector3.one * 0.5f,0.25f).SetDelay((a + 0.5f) * 0.5f).SetEase(Ease.InExpo);
+                starSpriteRenderer[a].transform.DOLocalMove(endVector3Arr[a],0.25f).SetDelay((a + 0.5f) * 0.5f).SetEase(Ease.InExpo).OnComplete(completeMove);
             }
         }
 

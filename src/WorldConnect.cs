@@ -117,14 +117,14 @@ public class WorldConnect : MonoBehaviour
 
         for(int i=0; i<listNumber.Length; i++)
         {
-			JSONArray tmpList = listN[listNumber[i]].AsArray;
+			JSONArray worldList = listN[listNumber[i]].AsArray;
 			
 			string id = string.Empty;
-			for(int j=(tmpList[0].AsArray).Count,k=0; k<j; k++)
+			for(int j=(worldList[0].AsArray).Count,k=0; k<j; k++)
 			{
 				if(k%2 == 0)
 				{
-					id = (string)(tmpList[0].AsArray)[k];
+					id = (worldList[0].AsArray)[k];
 					switch(listNumber[i])
 					{
 						case 0:
@@ -149,45 +149,45 @@ public class WorldConnect : MonoBehaviour
 					switch(listNumber[i])
 					{
 						case 0:
-							worldAllDict[id].scoreWrite((tmpList[0].AsArray)[k].AsInt);
-							worldAllDict[id].longName = (string)((tmpList[1].AsArray)[k-1]);
-							worldAllDict[id].flagName = ((tmpList[1].AsArray)[k]).Value;
+							worldAllDict[id].scoreWrite((worldList[0].AsArray)[k].AsInt);
+							worldAllDict[id].longName = (worldList[1].AsArray)[k-1];
+							worldAllDict[id].flagName = ((worldList[1].AsArray)[k]).Value;
 						break;
 						case 2:
-							worldDayDict[id].scoreWrite((tmpList[0].AsArray)[k].AsInt);
-							worldDayDict[id].longName = (string)((tmpList[1].AsArray)[k-1]);
-							worldDayDict[id].flagName = ((tmpList[1].AsArray)[k]).Value;
+							worldDayDict[id].scoreWrite((worldList[0].AsArray)[k].AsInt);
+							worldDayDict[id].longName = (worldList[1].AsArray)[k-1];
+							worldDayDict[id].flagName = ((worldList[1].AsArray)[k]).Value;
 						break;
 						case 3:
-							worldWeekDict[id].scoreWrite((tmpList[0].AsArray)[k].AsInt);
-							worldWeekDict[id].longName = (string)((tmpList[1].AsArray)[k-1]);
-							worldWeekDict[id].flagName = ((tmpList[1].AsArray)[k]).Value;
+							worldWeekDict[id].scoreWrite((worldList[0].AsArray)[k].AsInt);
+							worldWeekDict[id].longName = (worldList[1].AsArray)[k-1];
+							worldWeekDict[id].flagName = ((worldList[1].AsArray)[k]).Value;
 						break;
 						case 4:
-							worldMonthDict[id].scoreWrite((tmpList[0].AsArray)[k].AsInt);
-							worldMonthDict[id].longName = (string)((tmpList[1].AsArray)[k-1]);
-							worldMonthDict[id].flagName = ((tmpList[1].AsArray)[k]).Value;
+							worldMonthDict[id].scoreWrite((worldList[0].AsArray)[k].AsInt);
+							worldMonthDict[id].longName = (worldList[1].AsArray)[k-1];
+							worldMonthDict[id].flagName = ((worldList[1].AsArray)[k]).Value;
 						break;
 					}
 				}
 			}
         }
-		JSONArray tmpList1 = listN[1].AsArray;
+		JSONArray countryList = listN[1].AsArray;
 			
-		string id1 = string.Empty;
-		for(int j=(tmpList1[0].AsArray).Count,k=0; k<j; k++)
+		string countryId = string.Empty;
+		for(int j=(countryList[0].AsArray).Count,k=0; k<j; k++)
 		{
 			if(k%2 == 0)
 			{
-				id1 = (string)(tmpList1[0].AsArray)[k];
-				if(!countryDict.ContainsKey(id1))
-					addRow(id1,"country");
+				countryId = (countryList[0].AsArray)[k];
+				if(!countryDict.ContainsKey(countryId))
+					addRow(countryId,"country");
 			}else
 			{
-				if(countryDict.ContainsKey(id1))
+				if(countryDict.ContainsKey(countryId))
 				{
-					countryDict[id1].scoreWrite((tmpList1[0].AsArray)[k].AsInt);
-					countryDict[id1].longName = (string)((tmpList1[1].AsArray)[Mathf.FloorToInt(k/2)]);
+					countryDict[countryId].scoreWrite((countryList[0].AsArray)[k].AsInt);
+					countryDict[countryId].longName = (countryList[1].AsArray)[Mathf.FloorToInt(k/2)];
 				}
 			}
 		}
@@ -426,8 +426,7 @@ public class WorldConnect : MonoBehaviour
 
 	private bool IsEmail(string strEmail)   
     {   
-		Regex reg1 = new Regex(@"^[\W]*([\w+\-.%]+@[\w\-.]+\.[A-Za-z] {2,4}[\W]*,{1}[\W]*)*([\w+\-.%]+@[\w\-.]+\.[A-Za-z]{2,4})[\W]*$");    
-		return reg1.IsMatch(strEmail);
+		return new Regex(@"^[\W]*([\w+\-.%]+@[\w\-.]+\.[A-Za-z] {2,4}[\W]*,{1}[\W]*)*([\w+\-.%]+@[\w\-.]+\.[A-Za-z]{2,4})[\W]*$").IsMatch(strEmail);
     } 
 	private void resetDay(string day)
 	{
@@ -492,8 +491,7 @@ public class WorldConnect : MonoBehaviour
 
 			Debug.Log(waitDelegate + " " +  reqName);
 
-            string tmpEncode = JsonWebToken.Encode(data, scoreSecretKey, JwtHashAlgorithm.HS256);
-            form.AddField("data",tmpEncode);
+            form.AddField("data",JsonWebToken.Encode(data, scoreSecretKey, JwtHashAlgorithm.HS256));
             if(!waitDelegate)
             	new WWW(this.url + url, form);
             else
@@ -513,7 +511,7 @@ public class WorldConnect : MonoBehaviour
 
 			   		
 
-	                string dataTrue = (string)listN[0];
+	                string dataTrue = listN[0];
 
 	                try
 		            {
