@@ -139,7 +139,7 @@ public class LeaderboardMenu : MenuTop {
 			AudioController.Instance.playSound("slide");
 			leaderboardI++;
 			// Wraps 6 to 1 and 1 to 6 so swiping cycles through all six tabs.
-			if(leaderboardI>6){
+			if(leaderboardI>listNameArr.Count){
 				leaderboardI=1;
 			}
 			swipe(leaderboardI);
@@ -149,7 +149,7 @@ public class LeaderboardMenu : MenuTop {
 			AudioController.Instance.playSound("slide");
 			leaderboardI--;
 			if(leaderboardI<1){
-				leaderboardI=6;
+				leaderboardI=listNameArr.Count;
 			}
 			swipe(leaderboardI);
 		}
