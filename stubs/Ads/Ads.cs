@@ -11,9 +11,8 @@ public class GoogleMobileAdSettings
 
 public class GoogleMobileAdBanner
 {
-	public bool IsOnScreen { get; private set; }
-	public void Show() { IsOnScreen = true; Debug.Log("AdMob banner shown: " + GoogleMobileAdSettings.Instance.Android_BannersUnitId); }
-	public void Hide() { IsOnScreen = false; Debug.Log("AdMob banner hidden"); }
+	public void Show() { Debug.Log("AdMob banner shown: " + GoogleMobileAdSettings.Instance.Android_BannersUnitId); }
+	public void Hide() { Debug.Log("AdMob banner hidden"); }
 }
 
 public static class GoogleMobileAd

@@ -16,7 +16,6 @@ namespace UnityEngine
 	public class WWW : CustomYieldInstruction
 	{
 		static readonly HttpClient http = new HttpClient(new HttpClientHandler { UseProxy = false, AllowAutoRedirect = false }) { Timeout = TimeSpan.FromSeconds(20) };
-		public string url { get; }
 		public string error { get; private set; }
 		public byte[] bytes { get; private set; } = new byte[0];
 		public bool isDone => true;
@@ -29,7 +28,6 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form) : this(url, form?.data) { }
 		public WWW(string url, byte[] post)
 		{
-			this.url = url;
 			if (!Uri.TryCreate(url, UriKind.Absolute, out var u) || (u.Scheme != "http" && u.Scheme != "https")) { error = "malformed URL"; return; }
 			// any address but loopback is answered as unreachable, without network traffic
 			if (!(u.IsLoopback || IPAddress.TryParse(u.Host.Trim('[', ']'), out var ip) && IPAddress.IsLoopback(ip))) { error = "couldn't connect to host"; return; }

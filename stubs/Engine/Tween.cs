@@ -119,7 +119,6 @@ namespace DG.Tweening
 	{
 		static Tweener V(object tg, float d, Func<Vector3> get, Action<Vector3> set, Vector3 end) { Vector3 a = default; return DOTween.Add(tg, d, () => a = get(), x => set(Vector3.LerpUnclamped(a, end, x))); }
 		internal static Tweener F(object tg, float d, Func<float> get, Action<float> set, float end) { float a = 0; return DOTween.Add(tg, d, () => a = get(), x => set(a + (end - a) * x)); }
-		public static Tweener DOMove(this Transform t, Vector3 v, float d, bool snapping = false) => V(t, d, () => t.position, p => t.position = p, v);
 		public static Tweener DOLocalMove(this Transform t, Vector3 v, float d, bool snapping = false) => V(t, d, () => t.localPosition, p => t.localPosition = p, v);
 		public static Tweener DOLocalMoveX(this Transform t, float v, float d, bool snapping = false) => F(t, d, () => t.localPosition.x, x => t.localPosition.x = x, v);
 		public static Tweener DOLocalMoveY(this Transform t, float v, float d, bool snapping = false) => F(t, d, () => t.localPosition.y, y => t.localPosition.y = y, v);

@@ -9,7 +9,7 @@ namespace Facebook.Unity
 	public delegate void InitDelegate();
 	public enum HttpMethod { GET, POST, DELETE }
 
-	public interface IResult { string Error { get; } bool Cancelled { get; } string RawResult { get; } IDictionary<string, object> ResultDictionary { get; } }
+	public interface IResult { string Error { get; } bool Cancelled { get; } string RawResult { get; } }
 	public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
 	public interface IGraphResult : IResult { }
 
@@ -18,7 +18,6 @@ namespace Facebook.Unity
 		public string Error { get; set; }
 		public bool Cancelled { get; set; }
 		public string RawResult { get; set; }
-		public IDictionary<string, object> ResultDictionary { get; set; }
 		public AccessToken AccessToken { get; set; }
 	}
 
@@ -32,12 +31,11 @@ namespace Facebook.Unity
 
 	public static class FB
 	{
-		public static bool IsInitialized { get; private set; }
 		public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
 		internal static string UserId { get { return Environment.GetEnvironmentVariable("FB_USER_ID") ?? "1000"; } }
 		static string UserName { get { return Environment.GetEnvironmentVariable("FB_USER_NAME") ?? "Player"; } }
 
-		public static void Init(InitDelegate onInitComplete = null) { IsInitialized = true; if (onInitComplete != null) onInitComplete(); }
+		public static void Init(InitDelegate onInitComplete = null) { if (onInitComplete != null) onInitComplete(); }
 
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
 		{
@@ -57,7 +55,7 @@ namespace Facebook.Unity
 
 		static Result Answer(Dictionary<string, object> d, AccessToken token)
 		{
-			return new Result { RawResult = JsonSerializer.Serialize(d), ResultDictionary = d, AccessToken = token };
+			return new Result { RawResult = JsonSerializer.Serialize(d), AccessToken = token };
 		}
 	}
 }
